@@ -1,0 +1,43 @@
+using System;
+using System.Windows.Forms;
+
+namespace GarreZo.Readers
+{
+	static class Program
+	{
+
+		/// <summary>
+		/// The main entry point for the application.
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Form splash = new SplashScreen();
+
+			LoadSettings();
+			IAdcCard card = IAdcCardFactory.Initialize("PciDas08");
+			ReaderEeprom eepromInComputer = new ReaderEeprom(card);
+			char[] result=eepromInComputer.readEEPROM();
+			string model = new string(result, 0, 6);
+			
+			splash.Close();
+			Application.Run(new EVTARA200Form(new EVTARA200Reader(card, result)));
+			card.setBit(0);
+			card.setBit(1);
+			card.setBit(2);
+			card.setBit(3);
+		}
+
+		/// <summary>
+		/// Loads the settings for the application.
+		/// </summary>
+		private static void LoadSettings()
+		{
+		}
+
+
+	}
+
+}
