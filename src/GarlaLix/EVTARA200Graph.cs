@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 
@@ -11,6 +13,12 @@ namespace GarreZo.Readers
 		public EVTARA200RawDataGraph()
 		{
 			InitializeComponent();
+			//rawdata.csv is written to the current working directory by EVTARA200Reader: milliseconds, counts, at reference
+			foreach (string line in File.ReadAllLines("rawdata.csv"))
+			{
+				string[] fields = line.Split(',');
+				chart1.Series[0].Points.AddXY(Convert.ToDouble(fields[0]), Convert.ToDouble(fields[1]));
+			}
 		}
 
 		protected override void Dispose(bool disposing)
@@ -46,6 +54,7 @@ namespace GarreZo.Readers
 			// series1
 			// 
 			series1.ChartArea = "ChartArea1";
+			series1.ChartType = SeriesChartType.Line;
 			series1.Legend = "Legend1";
 			series1.Name = "Series1";
 			this.chart1.Series.Add(series1);

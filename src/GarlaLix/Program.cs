@@ -15,6 +15,8 @@ namespace GarreZo.Readers
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			Form splash = new SplashScreen();
+			splash.Show();
+			splash.Refresh();
 
 			LoadSettings();
 			IAdcCard card = IAdcCardFactory.Initialize("PciDas08");
@@ -23,7 +25,14 @@ namespace GarreZo.Readers
 			string model = new string(result, 0, 6);
 			
 			splash.Close();
-			Application.Run(new EVTARA200Form(new EVTARA200Reader(card, result)));
+			if (model.EndsWith("100"))
+			{
+				Application.Run(new EVTARA100Form(new EVTARA100Reader(card, result)));
+			}
+			else
+			{
+				Application.Run(new EVTARA200Form(new EVTARA200Reader(card, result)));
+			}
 			card.setBit(0);
 			card.setBit(1);
 			card.setBit(2);
@@ -35,6 +44,7 @@ namespace GarreZo.Readers
 		/// </summary>
 		private static void LoadSettings()
 		{
+			Properties.Settings.Default.Reload();
 		}
 
 
