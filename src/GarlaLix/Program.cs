@@ -16,7 +16,7 @@ namespace GarreZo.Readers
 			Application.SetCompatibleTextRenderingDefault(false);
 			Form splash = new SplashScreen();
 			splash.Show();
-			splash.Refresh();
+			Application.DoEvents();
 
 			LoadSettings();
 			IAdcCard card = IAdcCardFactory.Initialize("PciDas08");
