@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace GarreZo.Readers
@@ -10,9 +9,6 @@ namespace GarreZo.Readers
 	/// </summary>
 	public class EVTARA100Form : MeasurementForm
 	{
-		private System.Windows.Forms.Label identityLabel;
-		private System.Windows.Forms.Label absorbanceLabel;
-		private System.Windows.Forms.Button zeroButton;
 		private System.Windows.Forms.RadioButton wavelength1Button;
 		private System.Windows.Forms.RadioButton wavelength2Button;
 
@@ -21,7 +17,7 @@ namespace GarreZo.Readers
 		/// </summary>
 		private EVTARA100Reader reader;
 
-		public EVTARA100Form(EVTARA100Reader reader)
+		public EVTARA100Form(EVTARA100Reader reader) : base(reader)
 		{
 			this.reader = reader;
 			InitializeComponent();
@@ -47,27 +43,22 @@ namespace GarreZo.Readers
 			reader.Blink();
 		}
 
-		private void EVTARA100Form_Load(object sender, EventArgs e)
+		protected override void Zero()
 		{
-			reader.PropertyChanged += reader_PropertyChanged;
+			reader.zero();
+		}
+
+		protected override string AbsorbanceText()
+		{
+			return "Absorbance " + reader.Absorbance.ToString("0.000");
 		}
 
 		/// <summary>
-		/// Raised on the reader's worker thread after each measurement
+		/// Its worker thread would keep the program running
 		/// </summary>
-		private void reader_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		protected override void StopReader()
 		{
-			BeginInvoke(new MethodInvoker(ShowAbsorbance));
-		}
-
-		private void ShowAbsorbance()
-		{
-			absorbanceLabel.Text = "Absorbance " + reader.Absorbance.ToString("0.000");
-		}
-
-		private void zeroButton_Click(object sender, EventArgs e)
-		{
-			reader.zero();
+			reader.stop();
 		}
 
 		/// <summary>
@@ -85,46 +76,11 @@ namespace GarreZo.Readers
 			}
 		}
 
-		/// <summary>
-		/// Stops the worker thread, which would keep the program running
-		/// </summary>
-		private void EVTARA100Form_FormClosing(object sender, FormClosingEventArgs e)
-		{
-			reader.PropertyChanged -= reader_PropertyChanged;
-			reader.stop();
-		}
-
 		private void InitializeComponent()
 		{
-			this.identityLabel = new System.Windows.Forms.Label();
-			this.absorbanceLabel = new System.Windows.Forms.Label();
-			this.zeroButton = new System.Windows.Forms.Button();
 			this.wavelength1Button = new System.Windows.Forms.RadioButton();
 			this.wavelength2Button = new System.Windows.Forms.RadioButton();
 			this.SuspendLayout();
-			//
-			// identityLabel
-			// 
-			this.identityLabel.Location = new System.Drawing.Point(12, 12);
-			this.identityLabel.Name = "identityLabel";
-			this.identityLabel.Size = new System.Drawing.Size(676, 40);
-			//
-			// absorbanceLabel
-			// 
-			this.absorbanceLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 20F);
-			this.absorbanceLabel.Location = new System.Drawing.Point(12, 60);
-			this.absorbanceLabel.Name = "absorbanceLabel";
-			this.absorbanceLabel.Size = new System.Drawing.Size(676, 40);
-			this.absorbanceLabel.Text = "Absorbance -";
-			//
-			// zeroButton
-			// 
-			this.zeroButton.Location = new System.Drawing.Point(12, 115);
-			this.zeroButton.Name = "zeroButton";
-			this.zeroButton.Size = new System.Drawing.Size(90, 28);
-			this.zeroButton.TabIndex = 3;
-			this.zeroButton.Text = "Zero";
-			this.zeroButton.Click += new System.EventHandler(this.zeroButton_Click);
 			//
 			// wavelength1Button
 			// 
@@ -144,15 +100,10 @@ namespace GarreZo.Readers
 			//
 			// EVTARA100Form
 			// 
-			this.Controls.Add(this.identityLabel);
-			this.Controls.Add(this.absorbanceLabel);
-			this.Controls.Add(this.zeroButton);
 			this.Controls.Add(this.wavelength1Button);
 			this.Controls.Add(this.wavelength2Button);
 			this.Name = "EVTARA100Form";
 			this.Text = "GarlaLix - EVTARA-100";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EVTARA100Form_FormClosing);
-			this.Load += new System.EventHandler(this.EVTARA100Form_Load);
 			this.ResumeLayout(false);
 
 		}

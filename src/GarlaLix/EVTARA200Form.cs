@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace GarreZo.Readers
@@ -10,9 +9,6 @@ namespace GarreZo.Readers
 	/// </summary>
 	public class EVTARA200Form : MeasurementForm
 	{
-		private System.Windows.Forms.Label identityLabel;
-		private System.Windows.Forms.Label absorbanceLabel;
-		private System.Windows.Forms.Button zeroButton;
 		private System.Windows.Forms.Button rawDataButton;
 
 		/// <summary>
@@ -20,7 +16,7 @@ namespace GarreZo.Readers
 		/// </summary>
 		private EVTARA200Reader reader;
 
-		public EVTARA200Form(EVTARA200Reader reader)
+		public EVTARA200Form(EVTARA200Reader reader) : base(reader)
 		{
 			this.reader = reader;
 			InitializeComponent();
@@ -46,27 +42,25 @@ namespace GarreZo.Readers
 			reader.BlinkLight();
 		}
 
-		private void EVTARA200Form_Load(object sender, EventArgs e)
+		/// <summary>
+		/// The next turn of the wheel becomes the zero
+		/// </summary>
+		protected override void Zero()
 		{
-			reader.PropertyChanged += reader_PropertyChanged;
+			reader.pleaseZero = true;
+		}
+
+		protected override string AbsorbanceText()
+		{
+			return "A1 " + reader.A1.ToString("0.000") + "   A2 " + reader.A2.ToString("0.000");
 		}
 
 		/// <summary>
-		/// Raised on the reader's data thread after each turn of the wheel
+		/// Stops the wheel's motor too
 		/// </summary>
-		private void reader_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		protected override void StopReader()
 		{
-			BeginInvoke(new MethodInvoker(ShowAbsorbance));
-		}
-
-		private void ShowAbsorbance()
-		{
-			absorbanceLabel.Text = "A1 " + reader.A1.ToString("0.000") + "   A2 " + reader.A2.ToString("0.000");
-		}
-
-		private void zeroButton_Click(object sender, EventArgs e)
-		{
-			reader.pleaseZero = true;
+			reader.stop();
 		}
 
 		private void rawDataButton_Click(object sender, EventArgs e)
@@ -74,45 +68,10 @@ namespace GarreZo.Readers
 			new EVTARA200RawDataGraph().Show();
 		}
 
-		/// <summary>
-		/// Stops the wheel's motor
-		/// </summary>
-		private void EVTARA200Form_FormClosing(object sender, FormClosingEventArgs e)
-		{
-			reader.PropertyChanged -= reader_PropertyChanged;
-			reader.stop();
-		}
-
 		private void InitializeComponent()
 		{
-			this.identityLabel = new System.Windows.Forms.Label();
-			this.absorbanceLabel = new System.Windows.Forms.Label();
-			this.zeroButton = new System.Windows.Forms.Button();
 			this.rawDataButton = new System.Windows.Forms.Button();
 			this.SuspendLayout();
-			//
-			// identityLabel
-			// 
-			this.identityLabel.Location = new System.Drawing.Point(12, 12);
-			this.identityLabel.Name = "identityLabel";
-			this.identityLabel.Size = new System.Drawing.Size(676, 40);
-			//
-			// absorbanceLabel
-			// 
-			this.absorbanceLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 20F);
-			this.absorbanceLabel.Location = new System.Drawing.Point(12, 60);
-			this.absorbanceLabel.Name = "absorbanceLabel";
-			this.absorbanceLabel.Size = new System.Drawing.Size(676, 40);
-			this.absorbanceLabel.Text = "A1 -   A2 -";
-			//
-			// zeroButton
-			// 
-			this.zeroButton.Location = new System.Drawing.Point(12, 115);
-			this.zeroButton.Name = "zeroButton";
-			this.zeroButton.Size = new System.Drawing.Size(90, 28);
-			this.zeroButton.TabIndex = 3;
-			this.zeroButton.Text = "Zero";
-			this.zeroButton.Click += new System.EventHandler(this.zeroButton_Click);
 			//
 			// rawDataButton
 			// 
@@ -125,14 +84,9 @@ namespace GarreZo.Readers
 			//
 			// EVTARA200Form
 			// 
-			this.Controls.Add(this.identityLabel);
-			this.Controls.Add(this.absorbanceLabel);
-			this.Controls.Add(this.zeroButton);
 			this.Controls.Add(this.rawDataButton);
 			this.Name = "EVTARA200Form";
 			this.Text = "GarlaLix - EVTARA-200";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EVTARA200Form_FormClosing);
-			this.Load += new System.EventHandler(this.EVTARA200Form_Load);
 			this.ResumeLayout(false);
 
 		}

@@ -5,13 +5,16 @@ using System.Windows.Forms;
 namespace GarreZo.Readers
 {
 	/// <summary>
-	/// What the windows of both readers hold: the operator's name, the dosimeter ID, the grid of the
-	/// Measurements taken and a status line.  A timer watches the big red button, and each new press
-	/// with a dosimeter in takes a measurement.
+	/// What the windows of both readers hold: the reader's identity, its absorbance, zero, the operator's
+	/// name, the dosimeter ID, the grid of the Measurements taken and a status line.  A timer watches the
+	/// big red button, and each new press with a dosimeter in takes a measurement.
 	/// </summary>
 	public abstract class MeasurementForm : Form
 	{
 		private System.ComponentModel.IContainer components;
+		protected System.Windows.Forms.Label identityLabel;
+		private System.Windows.Forms.Label absorbanceLabel;
+		private System.Windows.Forms.Button zeroButton;
 		private System.Windows.Forms.Label operatorLabel;
 		private System.Windows.Forms.TextBox operatorBox;
 		private System.Windows.Forms.Label dosimeterIDLabel;
@@ -35,8 +38,14 @@ namespace GarreZo.Readers
 		/// </summary>
 		private UInt64 nextMeasurementID = 1;
 
-		protected MeasurementForm()
+		/// <summary>
+		/// The reader, which tells when its absorbance changes
+		/// </summary>
+		private INotifyPropertyChanged reader;
+
+		protected MeasurementForm(INotifyPropertyChanged reader)
 		{
+			this.reader = reader;
 			InitializeComponent();
 		}
 
@@ -57,6 +66,51 @@ namespace GarreZo.Readers
 		/// </summary>
 		/// <param name="dosimeterID"></param>
 		protected abstract void Measure(UInt64 dosimeterID);
+
+		/// <summary>
+		/// Takes the reader's zero
+		/// </summary>
+		protected abstract void Zero();
+
+		/// <summary>
+		/// The reader's absorbance as the window shows it
+		/// </summary>
+		/// <returns></returns>
+		protected abstract string AbsorbanceText();
+
+		/// <summary>
+		/// Stops the reader's thread
+		/// </summary>
+		protected abstract void StopReader();
+
+		private void MeasurementForm_Load(object sender, EventArgs e)
+		{
+			reader.PropertyChanged += reader_PropertyChanged;
+		}
+
+		/// <summary>
+		/// Raised on the reader's own thread
+		/// </summary>
+		private void reader_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			BeginInvoke(new MethodInvoker(ShowAbsorbance));
+		}
+
+		private void ShowAbsorbance()
+		{
+			absorbanceLabel.Text = AbsorbanceText();
+		}
+
+		private void zeroButton_Click(object sender, EventArgs e)
+		{
+			Zero();
+		}
+
+		private void MeasurementForm_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			reader.PropertyChanged -= reader_PropertyChanged;
+			StopReader();
+		}
 
 		/// <summary>
 		/// Adds one row to the measurements.
@@ -114,6 +168,9 @@ namespace GarreZo.Readers
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
+			this.identityLabel = new System.Windows.Forms.Label();
+			this.absorbanceLabel = new System.Windows.Forms.Label();
+			this.zeroButton = new System.Windows.Forms.Button();
 			this.operatorLabel = new System.Windows.Forms.Label();
 			this.operatorBox = new System.Windows.Forms.TextBox();
 			this.dosimeterIDLabel = new System.Windows.Forms.Label();
@@ -123,6 +180,28 @@ namespace GarreZo.Readers
 			this.buttonTimer = new System.Windows.Forms.Timer(this.components);
 			((System.ComponentModel.ISupportInitialize)(this.measurementGrid)).BeginInit();
 			this.SuspendLayout();
+			//
+			// identityLabel
+			// 
+			this.identityLabel.Location = new System.Drawing.Point(12, 12);
+			this.identityLabel.Name = "identityLabel";
+			this.identityLabel.Size = new System.Drawing.Size(676, 40);
+			//
+			// absorbanceLabel
+			// 
+			this.absorbanceLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 20F);
+			this.absorbanceLabel.Location = new System.Drawing.Point(12, 60);
+			this.absorbanceLabel.Name = "absorbanceLabel";
+			this.absorbanceLabel.Size = new System.Drawing.Size(676, 40);
+			//
+			// zeroButton
+			// 
+			this.zeroButton.Location = new System.Drawing.Point(12, 115);
+			this.zeroButton.Name = "zeroButton";
+			this.zeroButton.Size = new System.Drawing.Size(90, 28);
+			this.zeroButton.TabIndex = 3;
+			this.zeroButton.Text = "Zero";
+			this.zeroButton.Click += new System.EventHandler(this.zeroButton_Click);
 			//
 			// operatorLabel
 			// 
@@ -179,12 +258,17 @@ namespace GarreZo.Readers
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(700, 480);
+			this.Controls.Add(this.identityLabel);
+			this.Controls.Add(this.absorbanceLabel);
+			this.Controls.Add(this.zeroButton);
 			this.Controls.Add(this.operatorLabel);
 			this.Controls.Add(this.operatorBox);
 			this.Controls.Add(this.dosimeterIDLabel);
 			this.Controls.Add(this.dosimeterIDBox);
 			this.Controls.Add(this.measurementGrid);
 			this.Controls.Add(this.statusLabel);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MeasurementForm_FormClosing);
+			this.Load += new System.EventHandler(this.MeasurementForm_Load);
 			((System.ComponentModel.ISupportInitialize)(this.measurementGrid)).EndInit();
 			this.ResumeLayout(false);
 			this.PerformLayout();
