@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms.DataVisualization.Charting;
 using Xunit;
 
@@ -32,8 +33,13 @@ namespace GarreZo.Readers.Tests
 			Box.WaitFor(() => Math.Abs(reader.A1 - (drop[0] - drop[2])) < 0.01 && Math.Abs(reader.A2 - (drop[1] - drop[2])) < 0.01, "A1 and A2");
 		}
 
+		/// <summary>
+		/// Under Mono on arm64, aborting the reader's thread in its first milliseconds can crash the runtime
+		/// when the thread exits, so the reader runs a little before it is stopped.
+		/// </summary>
 		public void Dispose()
 		{
+			Thread.Sleep(100);
 			reader.stop();
 		}
 
