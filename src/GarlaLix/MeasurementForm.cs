@@ -255,8 +255,6 @@ namespace GarreZo.Readers
 			//
 			// MeasurementForm
 			// 
-			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(700, 480);
 			this.Controls.Add(this.identityLabel);
 			this.Controls.Add(this.absorbanceLabel);
