@@ -21,7 +21,7 @@ namespace GarreZo.Readers.Tests
 		public Box(string shipped)
 		{
 			text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, shipped));
-			File.WriteAllText(path, text);
+			Write();
 			Environment.SetEnvironmentVariable("MCCDAQ_READER", path);
 		}
 
@@ -31,7 +31,26 @@ namespace GarreZo.Readers.Tests
 			set
 			{
 				text = Regex.Replace(text, "(?m)^" + key + " = .*$", key + " = " + value);
-				File.WriteAllText(path, text);
+				Write();
+			}
+		}
+
+		/// <summary>
+		/// Writes the box file.  Mono may refuse it with a sharing violation while the stand-in reads it: then it tries again.
+		/// </summary>
+		private void Write()
+		{
+			for (int tries = 1; ; tries++)
+			{
+				try
+				{
+					File.WriteAllText(path, text);
+					return;
+				}
+				catch (IOException) when (tries < 50)
+				{
+					Thread.Sleep(10);
+				}
 			}
 		}
 
