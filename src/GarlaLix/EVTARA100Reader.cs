@@ -100,6 +100,7 @@ namespace GarreZo.Readers
 			WL2 = new string(eepromData, 16, 3);
 			zero();
 			t = new Thread(new ThreadStart(workerThread));
+			t.IsBackground = true;
 			t.Start();
 
 		}
@@ -117,7 +118,12 @@ namespace GarreZo.Readers
 		/// </summary>
 		public void run()
 		{
-			t.Start();
+			if (!t.IsAlive)
+			{
+				t = new Thread(new ThreadStart(workerThread));
+				t.IsBackground = true;
+				t.Start();
+			}
 		}
 		/// <summary>
 		/// Stop the thread that is continuously monitoring voltage from the reader.

@@ -175,7 +175,12 @@ namespace GarreZo.Readers
 		public void run()
 		{
 			MotorOn();
-			t.Start();
+			if (!t.IsAlive)
+			{
+				t = new Thread(new ThreadStart(DataGatheringThread));
+				t.IsBackground = true;
+				t.Start();
+			}
 		}
 
 		/// <summary>

@@ -41,7 +41,7 @@ namespace GarreZo.Readers
                 }
 
                 MessageBox.Show("PCI-DAS08 card not found.  Please make sure the board is installed and then run InstaCal so the driver registers the board. Close InstaCal before running this program again.", "Check Board");
-                Application.Exit();
+                Environment.Exit(1);
 			}
 			catch (Exception exc)
 			{

@@ -60,7 +60,8 @@ namespace GarreZo.Readers
 
 		/// <summary>
 		/// The READ instruction: start bit 1, opcode 10 and the six address bits go in on DI,
-		/// then the sixteen data bits come out on DO, MSB first.  SK is left high between words.
+		/// then the sixteen data bits come out on DO, MSB first (getBit is true while DO is low, so a 1 reads as
+		/// false).  SK is left high between words.
 		/// </summary>
 		/// <param name="address"></param>
 		/// <returns></returns>

@@ -12,7 +12,7 @@ namespace GarreZo.Readers
         {
             if (wires == null)
             {
-                GetWires();
+                wires = GetWires();
             }
         }
         /*

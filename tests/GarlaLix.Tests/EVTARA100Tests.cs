@@ -38,6 +38,7 @@ namespace GarreZo.Readers.Tests
 		[Fact]
 		public void ReaderMeasuresAtEitherWavelengthAgainstItsZero()
 		{
+			reader.run();
 			reader.SetWavelength2();
 			DosimeterIn(1);
 			box["dosimeter"] = "out";

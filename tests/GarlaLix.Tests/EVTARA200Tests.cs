@@ -59,6 +59,7 @@ namespace GarreZo.Readers.Tests
 		public void ReaderMeasuresTheDosimeterAgainstItsZero()
 		{
 			Start();
+			reader.run();
 			ZeroThenDosimeterIn();
 		}
 
