@@ -49,7 +49,9 @@ namespace MccDaq
 	}
 
 	/// <summary>
-	/// One board, with the reader box wired to it.  Calls from several threads take turns on the box.
+	/// One board, with the reader box wired to it.  Calls from several threads take turns on the box,
+	/// each in a finally block, where Thread.Abort (the readers' stop) waits: under Mono on arm64 an
+	/// abort inside the lock could end the thread and leave the box locked.
 	/// </summary>
 	public class MccBoard
 	{
@@ -80,9 +82,15 @@ namespace MccDaq
 		{
 			if (box != null)
 			{
-				lock (box)
+				try
 				{
-					box.Output(bitNum, bitValue == DigitalLogicState.Low);
+				}
+				finally
+				{
+					lock (box)
+					{
+						box.Output(bitNum, bitValue == DigitalLogicState.Low);
+					}
 				}
 			}
 		}
@@ -95,9 +103,15 @@ namespace MccDaq
 			bitValue = DigitalLogicState.Low;
 			if (box != null)
 			{
-				lock (box)
+				try
 				{
-					bitValue = box.Input(bitNum) ? DigitalLogicState.High : DigitalLogicState.Low;
+				}
+				finally
+				{
+					lock (box)
+					{
+						bitValue = box.Input(bitNum) ? DigitalLogicState.High : DigitalLogicState.Low;
+					}
 				}
 			}
 		}
@@ -110,13 +124,19 @@ namespace MccDaq
 			dataValue = 0;
 			if (box != null)
 			{
-				lock (box)
+				try
 				{
-					double volts = box.Analog(channel);
-					dataValue = (int)Math.Max(0, Math.Min(4095, Math.Round((volts + 5) * 409.5)));
-					long done = Stopwatch.GetTimestamp() + Stopwatch.Frequency / 40000;
-					while (Stopwatch.GetTimestamp() < done)
+				}
+				finally
+				{
+					lock (box)
 					{
+						double volts = box.Analog(channel);
+						dataValue = (int)Math.Max(0, Math.Min(4095, Math.Round((volts + 5) * 409.5)));
+						long done = Stopwatch.GetTimestamp() + Stopwatch.Frequency / 40000;
+						while (Stopwatch.GetTimestamp() < done)
+						{
+						}
 					}
 				}
 			}

@@ -32,7 +32,7 @@ namespace GarreZo.Readers.Tests
 		private void DosimeterIn(int wavelength)
 		{
 			box["dosimeter"] = "in";
-			Box.WaitFor(() => Math.Abs(reader.Absorbance - Expected(wavelength)) < 0.01, "the Absorbance");
+			Box.WaitFor(() => Math.Abs(reader.Absorbance - Expected(wavelength)) < 0.003, "the Absorbance");
 		}
 
 		[Fact]

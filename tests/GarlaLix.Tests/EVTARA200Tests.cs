@@ -30,7 +30,7 @@ namespace GarreZo.Readers.Tests
 			Box.WaitFor(() => zeroed, "the zero");
 			box["dosimeter"] = "in";
 			double[] drop = box.Drop;
-			Box.WaitFor(() => Math.Abs(reader.A1 - (drop[0] - drop[2])) < 0.01 && Math.Abs(reader.A2 - (drop[1] - drop[2])) < 0.01, "A1 and A2");
+			Box.WaitFor(() => Math.Abs(reader.A1 - (drop[0] - drop[2])) < 0.003 && Math.Abs(reader.A2 - (drop[1] - drop[2])) < 0.003, "A1 and A2");
 		}
 
 		/// <summary>
