@@ -4,6 +4,7 @@
 // registered. Not the real driver.
 using System;
 using System.Diagnostics;
+using System.Threading;
 
 namespace MccDaq
 {
@@ -49,9 +50,9 @@ namespace MccDaq
 	}
 
 	/// <summary>
-	/// One board, with the reader box wired to it.  Calls from several threads take turns on the box,
-	/// each in a finally block, where Thread.Abort (the readers' stop) waits: under Mono on arm64 an
-	/// abort inside the lock could end the thread and leave the box locked.
+	/// One board, with the reader box wired to it.  Calls from several threads take turns on the box.
+	/// Under Mono on arm64, a reader's stop (Thread.Abort) can leave its thread stuck or gone while it
+	/// holds the box: a call that has waited half a second for its turn then goes on.
 	/// </summary>
 	public class MccBoard
 	{
@@ -82,14 +83,16 @@ namespace MccDaq
 		{
 			if (box != null)
 			{
+				bool taken = Monitor.TryEnter(box, 500);
 				try
 				{
+					box.Output(bitNum, bitValue == DigitalLogicState.Low);
 				}
 				finally
 				{
-					lock (box)
+					if (taken)
 					{
-						box.Output(bitNum, bitValue == DigitalLogicState.Low);
+						Monitor.Exit(box);
 					}
 				}
 			}
@@ -103,14 +106,16 @@ namespace MccDaq
 			bitValue = DigitalLogicState.Low;
 			if (box != null)
 			{
+				bool taken = Monitor.TryEnter(box, 500);
 				try
 				{
+					bitValue = box.Input(bitNum) ? DigitalLogicState.High : DigitalLogicState.Low;
 				}
 				finally
 				{
-					lock (box)
+					if (taken)
 					{
-						bitValue = box.Input(bitNum) ? DigitalLogicState.High : DigitalLogicState.Low;
+						Monitor.Exit(box);
 					}
 				}
 			}
@@ -124,19 +129,21 @@ namespace MccDaq
 			dataValue = 0;
 			if (box != null)
 			{
+				bool taken = Monitor.TryEnter(box, 500);
 				try
 				{
+					double volts = box.Analog(channel);
+					dataValue = (int)Math.Max(0, Math.Min(4095, Math.Round((volts + 5) * 409.5)));
+					long done = Stopwatch.GetTimestamp() + Stopwatch.Frequency / 40000;
+					while (Stopwatch.GetTimestamp() < done)
+					{
+					}
 				}
 				finally
 				{
-					lock (box)
+					if (taken)
 					{
-						double volts = box.Analog(channel);
-						dataValue = (int)Math.Max(0, Math.Min(4095, Math.Round((volts + 5) * 409.5)));
-						long done = Stopwatch.GetTimestamp() + Stopwatch.Frequency / 40000;
-						while (Stopwatch.GetTimestamp() < done)
-						{
-						}
+						Monitor.Exit(box);
 					}
 				}
 			}
