@@ -77,16 +77,16 @@ namespace MccDaq
 		public string BoardName { get; private set; }
 
 		/// <summary>
-		/// The box inverts the card's outputs: Low drives the line high.
+		/// Does the work on the box in this call's turn; nothing when no board is registered.
 		/// </summary>
-		public void DBitOut(DigitalPortType portType, int bitNum, DigitalLogicState bitValue)
+		private void InTurn(Action work)
 		{
 			if (box != null)
 			{
 				bool taken = Monitor.TryEnter(box, 500);
 				try
 				{
-					box.Output(bitNum, bitValue == DigitalLogicState.Low);
+					work();
 				}
 				finally
 				{
@@ -96,6 +96,14 @@ namespace MccDaq
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// The box inverts the card's outputs: Low drives the line high.
+		/// </summary>
+		public void DBitOut(DigitalPortType portType, int bitNum, DigitalLogicState bitValue)
+		{
+			InTurn(() => box.Output(bitNum, bitValue == DigitalLogicState.Low));
 		}
 
 		/// <summary>
@@ -103,22 +111,9 @@ namespace MccDaq
 		/// </summary>
 		public void DBitIn(DigitalPortType portType, int bitNum, out DigitalLogicState bitValue)
 		{
-			bitValue = DigitalLogicState.Low;
-			if (box != null)
-			{
-				bool taken = Monitor.TryEnter(box, 500);
-				try
-				{
-					bitValue = box.Input(bitNum) ? DigitalLogicState.High : DigitalLogicState.Low;
-				}
-				finally
-				{
-					if (taken)
-					{
-						Monitor.Exit(box);
-					}
-				}
-			}
+			DigitalLogicState state = DigitalLogicState.Low;
+			InTurn(() => state = box.Input(bitNum) ? DigitalLogicState.High : DigitalLogicState.Low);
+			bitValue = state;
 		}
 
 		/// <summary>
@@ -126,27 +121,17 @@ namespace MccDaq
 		/// </summary>
 		public void AIn32(int channel, Range range, out int dataValue, int options)
 		{
-			dataValue = 0;
-			if (box != null)
+			int value = 0;
+			InTurn(() =>
 			{
-				bool taken = Monitor.TryEnter(box, 500);
-				try
+				double volts = box.Analog(channel);
+				value = (int)Math.Max(0, Math.Min(4095, Math.Round((volts + 5) * 409.5)));
+				long done = Stopwatch.GetTimestamp() + Stopwatch.Frequency / 40000;
+				while (Stopwatch.GetTimestamp() < done)
 				{
-					double volts = box.Analog(channel);
-					dataValue = (int)Math.Max(0, Math.Min(4095, Math.Round((volts + 5) * 409.5)));
-					long done = Stopwatch.GetTimestamp() + Stopwatch.Frequency / 40000;
-					while (Stopwatch.GetTimestamp() < done)
-					{
-					}
 				}
-				finally
-				{
-					if (taken)
-					{
-						Monitor.Exit(box);
-					}
-				}
-			}
+			});
+			dataValue = value;
 		}
 	}
 }
