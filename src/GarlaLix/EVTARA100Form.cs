@@ -33,7 +33,7 @@ namespace GarreZo.Readers
 
 		protected override bool DosimeterPresent()
 		{
-			return reader.DosimterPresent();
+			return reader.DosimeterPresent();
 		}
 
 		protected override void Measure(UInt64 dosimeterID)

@@ -241,7 +241,7 @@ namespace GarreZo.Readers
 		/// Is A Dosimeter Present
 		/// </summary>
 		/// <returns></returns>
-		public bool DosimterPresent()
+		public bool DosimeterPresent()
 		{
 			return card.getBit(PresentBit);
 		}

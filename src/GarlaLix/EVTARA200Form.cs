@@ -31,7 +31,7 @@ namespace GarreZo.Readers
 
 		protected override bool DosimeterPresent()
 		{
-			return reader.IsDosimterPresent();
+			return reader.IsDosimeterPresent();
 		}
 
 		protected override void Measure(UInt64 dosimeterID)

@@ -468,7 +468,7 @@ namespace GarreZo.Readers
 		/// Is the dosimeter present in the reader?
 		/// </summary>
 		/// <returns></returns>
-		public bool IsDosimterPresent()
+		public bool IsDosimeterPresent()
 		{
 			return !card.getAnalogAsBoolean(PresentBit);
 		}

@@ -42,7 +42,7 @@ namespace GarreZo.Readers.Tests
 			reader.SetWavelength2();
 			DosimeterIn(1);
 			box["dosimeter"] = "out";
-			Box.WaitFor(() => !reader.DosimterPresent(), "the dosimeter out");
+			Box.WaitFor(() => !reader.DosimeterPresent(), "the dosimeter out");
 			reader.SetWavelength1();
 			DosimeterIn(0);
 		}
@@ -60,7 +60,7 @@ namespace GarreZo.Readers.Tests
 			Assert.Equal(Expected(1), m.Absorbance, 2);
 
 			box["dosimeter"] = "out";
-			Box.WaitFor(() => !reader.DosimterPresent(), "the dosimeter out");
+			Box.WaitFor(() => !reader.DosimeterPresent(), "the dosimeter out");
 			box.Press(form, reader.ButtonPushed);
 			Assert.Single(form.measurements);
 			Assert.Contains("No dosimeter", form.Controls["statusLabel"].Text);

@@ -88,7 +88,7 @@ namespace GarreZo.Readers.Tests
 			Assert.Contains("must be a number", form.Controls["statusLabel"].Text);
 
 			box["dosimeter"] = "out";
-			Box.WaitFor(() => !reader.IsDosimterPresent(), "the dosimeter out");
+			Box.WaitFor(() => !reader.IsDosimeterPresent(), "the dosimeter out");
 			box.Press(form, reader.IsButtonPushed);
 			Assert.Equal(2, form.measurements.Count);
 			Assert.Contains("No dosimeter", form.Controls["statusLabel"].Text);
