@@ -203,12 +203,12 @@ namespace GarreZo.Readers
 			ProfileFiltersAndWheel(l);
 			sw.Stop();
 			//This will write to the current working directory
-			StreamWriter sr = new StreamWriter("rawdata.csv");
+			StreamWriter writer = new StreamWriter("rawdata.csv");
 			foreach (Tuple<long, int, bool> t in l)
 			{
-				sr.WriteLine(t.Item1 + ", " + t.Item2 + ", " + t.Item3);
+				writer.WriteLine(t.Item1 + ", " + t.Item2 + ", " + t.Item3);
 			}
-			sr.Close();
+			writer.Close();
 		}
 		
 		/// <summary>
