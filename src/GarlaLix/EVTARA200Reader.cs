@@ -197,7 +197,7 @@ namespace GarreZo.Readers
 		/// </summary>
 		private void testRawData()
 		{
-			List<Tuple<long, int, bool>> l = new List<Tuple<long, int, bool>>(GetRawData());//Take a 1 second sample
+			List<Tuple<long, int, bool>> l = GetRawData();//Take a 1 second sample
 			Stopwatch sw = new Stopwatch();
 			sw.Start();
 			ProfileFiltersAndWheel(l);
