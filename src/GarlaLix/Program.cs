@@ -20,8 +20,8 @@ namespace GarreZo.Readers
 
 			LoadSettings();
 			IAdcCard card = IAdcCardFactory.Initialize("PciDas08");
-			ReaderEeprom eepromInComputer = new ReaderEeprom(card);
-			char[] result=eepromInComputer.readEEPROM();
+			ReaderEeprom readerEeprom = new ReaderEeprom(card);
+			char[] result=readerEeprom.readEEPROM();
 			string model = new string(result, 0, 6);
 			
 			splash.Close();
