@@ -157,7 +157,7 @@ namespace GarreZo.Readers
 			{
 				result=result+card.getAnalog(0);
 			}
-			return (System.Convert.ToDouble(result)/System.Convert.ToDouble(cnt)/ 409.5 / Gain);
+			return (System.Convert.ToDouble(result)/cnt/ 409.5 / Gain);
 		}
 
 		/// <summary>
